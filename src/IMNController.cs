@@ -1,6 +1,5 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
-using GALREVAN.Framework.ApiUtils.Attributes;
 using GALREVAN.Framework.ApiUtils.Controllers;
 using Microsoft.Extensions.Logging;
 using AutoMapper;

@@ -1,0 +1,8 @@
+namespace GALREVAN.Framework.Business;
+
+public class RequestUser
+{
+    public Guid UserId { get; set; }
+
+    public Guid ApplicationId { get; set; }
+}

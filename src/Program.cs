@@ -1,0 +1,26 @@
+using GALREVAN.Framework.ApiUtils.Utils;
+using GALREVAN.ZalroLio.Business.IMN;
+using GALREVAN.ZalroLio.Business.MMSI;
+using GALREVAN.ZalroLio.Entities;
+using Microsoft.EntityFrameworkCore;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddControllers();
+builder.Services.AddApiVersioning(options => options.ApiVersionReader = new UrlSegmentApiVersionReader()).AddMvc();
+builder.Services.AddDbContext<ZalroLioDbContext>(options => options.UseSqlite(builder.Configuration.GetConnectionString("ZalroLio")));
+builder.Services.AddSingleton<IHttpRequestHelper, HttpRequestHelper>();
+builder.Services.AddScoped<IIMNService, IMNService>();
+builder.Services.AddScoped<IMmsiService, MmsiService>();
+
+var app = builder.Build();
+
+using (var scope = app.Services.CreateScope())
+{
+    scope.ServiceProvider.GetRequiredService<ZalroLioDbContext>().Database.EnsureCreated();
+}
+
+app.MapControllers();
+app.Run();
+
+public partial class Program;
