@@ -1,6 +1,9 @@
 using GALREVAN.Framework.ApiUtils.Utils;
 using GALREVAN.ZalroLio.Business.IMN;
 using GALREVAN.ZalroLio.Business.MMSI;
+using GALREVAN.ZalroLio.Business.SubscriptionFeeExtensions;
+using GALREVAN.ZalroLio.Business.SubscriptionFeeLog;
+using GALREVAN.ZalroLio.Business.SubscriptionLog;
 using GALREVAN.ZalroLio.Entities;
 using Microsoft.EntityFrameworkCore;
 
@@ -12,6 +15,9 @@ builder.Services.AddDbContext<ZalroLioDbContext>(options => options.UseSqlite(bu
 builder.Services.AddSingleton<IHttpRequestHelper, HttpRequestHelper>();
 builder.Services.AddScoped<IIMNService, IMNService>();
 builder.Services.AddScoped<IMmsiService, MmsiService>();
+builder.Services.AddScoped<ISubscriptionFeeExtensionsService, SubscriptionFeeExtensionsService>();
+builder.Services.AddScoped<ISubscriptionFeeLogsService, SubscriptionFeeLogsService>();
+builder.Services.AddScoped<ISubscriptionLogsService, SubscriptionLogsService>();
 
 var app = builder.Build();
 

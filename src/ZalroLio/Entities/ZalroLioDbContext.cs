@@ -1,4 +1,6 @@
 using GALREVAN.ZalroLio.Entities.ContractCategory;
+using GALREVAN.ZalroLio.Entities.Logs;
+using GALREVAN.ZalroLio.Entities.SubscriptionFeeExtensions;
 using Microsoft.EntityFrameworkCore;
 
 namespace GALREVAN.ZalroLio.Entities;
@@ -12,6 +14,12 @@ public class ZalroLioDbContext : DbContext
     public DbSet<IMNEntity> IMNs => Set<IMNEntity>();
 
     public DbSet<MmsiEntity> Mmsis => Set<MmsiEntity>();
+
+    public DbSet<SubscriptionFeeExtensionsEntity> SubscriptionFeeExtensions => Set<SubscriptionFeeExtensionsEntity>();
+
+    public DbSet<SubscriptionFeeLogsEntity> SubscriptionFeeLogs => Set<SubscriptionFeeLogsEntity>();
+
+    public DbSet<SubscriptionLogsEntity> SubscriptionLogs => Set<SubscriptionLogsEntity>();
 
     protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
     {
