@@ -1,9 +1,12 @@
 using GALREVAN.Framework.ApiUtils.Utils;
+using GALREVAN.OrderService.Business;
+using GALREVAN.OrderService.Client;
 using GALREVAN.ZalroLio.Business.IMN;
 using GALREVAN.ZalroLio.Business.MMSI;
 using GALREVAN.ZalroLio.Business.SubscriptionFeeExtensions;
 using GALREVAN.ZalroLio.Business.SubscriptionFeeLog;
 using GALREVAN.ZalroLio.Business.SubscriptionLog;
+using GALREVAN.ZalroLio.Business.TransactionSummaries;
 using GALREVAN.ZalroLio.Entities;
 using Microsoft.EntityFrameworkCore;
 
@@ -18,6 +21,9 @@ builder.Services.AddScoped<IMmsiService, MmsiService>();
 builder.Services.AddScoped<ISubscriptionFeeExtensionsService, SubscriptionFeeExtensionsService>();
 builder.Services.AddScoped<ISubscriptionFeeLogsService, SubscriptionFeeLogsService>();
 builder.Services.AddScoped<ISubscriptionLogsService, SubscriptionLogsService>();
+builder.Services.AddScoped<IOrderService, OrderService>();
+builder.Services.AddScoped<ITransactionSummariesServices, TransactionSummariesServices>();
+builder.Services.AddHttpClient<IOrderServiceClient, OrderServiceClient>(client => client.BaseAddress = new Uri(builder.Configuration["OrderService:BaseUrl"]!));
 
 var app = builder.Build();
 
