@@ -1,6 +1,7 @@
 using GALREVAN.Framework.ApiUtils.Utils;
 using GALREVAN.OrderService.Business;
 using GALREVAN.OrderService.Client;
+using GALREVAN.ZalroLio.Business.BillingReport;
 using GALREVAN.ZalroLio.Business.IMN;
 using GALREVAN.ZalroLio.Business.MMSI;
 using GALREVAN.ZalroLio.Business.SubscriptionFeeExtensions;
@@ -8,6 +9,7 @@ using GALREVAN.ZalroLio.Business.SubscriptionFeeLog;
 using GALREVAN.ZalroLio.Business.SubscriptionLog;
 using GALREVAN.ZalroLio.Business.TransactionSummaries;
 using GALREVAN.ZalroLio.Entities;
+using GALREVAN.ZalroLio.ETLBusiness.SsrsReports;
 using Microsoft.EntityFrameworkCore;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -24,6 +26,9 @@ builder.Services.AddScoped<ISubscriptionLogsService, SubscriptionLogsService>();
 builder.Services.AddScoped<IOrderService, OrderService>();
 builder.Services.AddScoped<ITransactionSummariesServices, TransactionSummariesServices>();
 builder.Services.AddHttpClient<IOrderServiceClient, OrderServiceClient>(client => client.BaseAddress = new Uri(builder.Configuration["OrderService:BaseUrl"]!));
+builder.Services.AddSingleton<ISsrsReportService, SsrsReportService>();
+builder.Services.AddScoped<ISsrsReportOptionService, SsrsReportOptionService>();
+builder.Services.AddHttpClient<IBillingReportExecutionServices, BillingReportExecutionServices>();
 
 var app = builder.Build();
 

@@ -15,6 +15,7 @@ public static class StandInHosts
         var app = WebApplication.Create(args);
         app.Urls.Add(app.Configuration["urls"] ?? "http://127.0.0.1:5081");
         OrderServiceStandIn.Map(app);
+        ReportServerStandIn.Map(app);
         return app;
     }
 }

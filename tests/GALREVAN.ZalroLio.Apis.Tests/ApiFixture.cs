@@ -26,7 +26,8 @@ public class ApiFixture : IAsyncLifetime
     {
         return new WebApplicationFactory<Program>().WithWebHostBuilder(builder => builder
             .UseSetting("ConnectionStrings:ZalroLio", $"Data Source={Path.GetTempFileName()}")
-            .UseSetting("OrderService:BaseUrl", hostsUrl + "/"));
+            .UseSetting("OrderService:BaseUrl", hostsUrl + "/")
+            .UseSetting("Ssrs:ReportServerUrl", hostsUrl + "/ReportServer"));
     }
 
     /// <summary>A client whose caller belongs to <paramref name="applicationId" />.</summary>
