@@ -66,6 +66,26 @@ public class OrderTests : IClassFixture<ApiFixture>
     }
 
     [Fact]
+    public async Task SyncPaymentOfAGroupStoredUnderAnotherApplicationFailsAndKeepsEveryStoredGroup()
+    {
+        var (first, second) = (Guid.NewGuid(), Guid.NewGuid());
+        var taken = await PostOrderAsync(_fixture.Hosts, first, "2026-11-12", "C1", "AAIC", (1, 4m));
+        var own = await PostOrderAsync(_fixture.Hosts, second, "2026-11-12", "C2", "AAIC", (1, 4m));
+        await _fixture.CreateClient(first).PostAsync("v1/orders/sync-payment?orderDate=2026-11-12", null);
+        await _fixture.CreateClient(second).PostAsync("v1/orders/sync-payment?orderDate=2026-11-12", null);
+        var orderGroup = new { id = taken, applicationId = second, code = "ORD-C3", orderDate = "2026-11-12", customerCode = "C3", details = Array.Empty<object>() };
+        (await _fixture.Hosts.PostAsJsonAsync("v1/orders", orderGroup)).EnsureSuccessStatusCode();
+
+        var response = await _fixture.CreateClient(second).PostAsync("v1/orders/sync-payment?orderDate=2026-11-12", null);
+
+        Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+        using var scope = _fixture.Factory.Services.CreateScope();
+        var stored = await scope.ServiceProvider.GetRequiredService<ZalroLioDbContext>().OrderGroups.Where(group => group.Id == taken || group.Id == own).ToListAsync();
+        Assert.Equal(2, stored.Count);
+        Assert.Equal(first, stored.Single(group => group.Id == taken).ApplicationId);
+    }
+
+    [Fact]
     public async Task SyncPaymentAnswersServiceUnavailableWhenTheOrderServiceIsDown()
     {
         using var factory = ApiFixture.CreateFactory(await ApiFixture.StoppedHostsUrlAsync());

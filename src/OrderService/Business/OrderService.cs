@@ -18,11 +18,12 @@ public class OrderService : IOrderService
         _dbContext = dbContext;
     }
 
-    /// <summary>Stores each group and its details under the application; a group stored before (same Id) is replaced.</summary>
+    /// <summary>Stores each group and its details under the application; a group stored before (same Id) under it is replaced.</summary>
     public async Task SaveOrderDetailAsync(Guid applicationId, List<OrderGroup> orderGroups, RequestUser actor)
     {
         var ids = orderGroups.Select(orderGroup => orderGroup.Id).ToList();
-        await _dbContext.OrderGroups.Where(orderGroup => ids.Contains(orderGroup.Id)).ExecuteDeleteAsync();
+        await using var transaction = await _dbContext.Database.BeginTransactionAsync();
+        await _dbContext.OrderGroups.Where(orderGroup => orderGroup.ApplicationId == applicationId && ids.Contains(orderGroup.Id)).ExecuteDeleteAsync();
         foreach (var orderGroup in orderGroups)
         {
             orderGroup.ApplicationId = applicationId;
@@ -32,5 +33,6 @@ public class OrderService : IOrderService
 
         _dbContext.OrderGroups.AddRange(orderGroups);
         await _dbContext.SaveChangesAsync();
+        await transaction.CommitAsync();
     }
 }
