@@ -5,7 +5,6 @@ using GALREVAN.Framework.ApiUtils.Responses;
 using GALREVAN.Framework.Common;
 using GALREVAN.Framework.Constants;
 using GALREVAN.ZalroLio.Business.SubscriptionFeeLog;
-using GALREVAN.ZalroLio.Entities.Logs;
 using GALREVAN.ZalroLio.Entities.Model.Logs;
 using GALREVAN.Framework.ApiUtils.Utils;
 
@@ -221,7 +220,7 @@ public class SubscriptionFeeLogsController : ApiControllerBase
         {
             var mapper = AutoMapperUtils.GetIgnoreNullMapper<SubscriptionFeeLogsRequestModel, SubscriptionFeeLogsModel>();
             var mappedRequest = mapper.Map<SubscriptionFeeLogsRequestModel, SubscriptionFeeLogsModel>(requestModel);
-            ((SubscriptionFeeLogsEntity)mappedRequest).Id = id;
+            mappedRequest.Id = id;
             var result = await _service.SaveAsync(applicationId ?? actor.ApplicationId, mappedRequest, actor.UserId);
             return result;
         });
