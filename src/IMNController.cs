@@ -97,9 +97,9 @@ public class IMNController : ApiControllerBase
         {
             var result = await ExecuteFunction<IMNModel>(async (actor, applicationId) =>
             {
-                var templateApplicationId = applicationId ?? actor.ApplicationId;
+                var appId = applicationId ?? actor.ApplicationId;
                 requestModel.Id = id;
-                var response = await _service.SaveAsync(templateApplicationId, requestModel, actor.UserId);
+                var response = await _service.SaveAsync(appId, requestModel, actor.UserId);
 
                 return response;
             });
@@ -113,9 +113,9 @@ public class IMNController : ApiControllerBase
         {
             var result = await ExecuteFunction<IMNModel>(async (actor, applicationId) =>
             {
-                var templateApplicationId = applicationId ?? actor.ApplicationId;
+                var appId = applicationId ?? actor.ApplicationId;
                 requestModel.Id = id;
-                var response = await _service.PatchUpdateAsync(templateApplicationId, requestModel, actor.UserId);
+                var response = await _service.PatchUpdateAsync(appId, requestModel, actor.UserId);
 
                 return response;
             });
